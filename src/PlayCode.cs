@@ -403,7 +403,7 @@ public class PlayCode : MonoBehaviour {
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
 				SoundCode.setSEVolume(MainProcessCode.data_volume);
 				mainProcessCode.saveData();
-				setStatus();
+				setStatusPopupConfig();
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 			}
 			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SOUND2)) {
@@ -411,7 +411,7 @@ public class PlayCode : MonoBehaviour {
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
 				SoundCode.setSEVolume(MainProcessCode.data_volume);
 				mainProcessCode.saveData();
-				setStatus();
+				setStatusPopupConfig();
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 			}
 		}else if (popupHintCheck){

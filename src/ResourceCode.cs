@@ -67,16 +67,16 @@ public class ResourceCode : MonoBehaviour
                 break;
 
             case 1:
-                // While the status is neither SUCSESS nor ERROR, this case does nothing and polls
+                // While the status is neither CONNECTION_SUCCESS nor CONNECTION_ERROR, this case does nothing and polls
                 // again next frame.
-                if( ConnectionCode.connection_status == ConnectionCode.CONNECTION_STEP.SUCSESS )
+                if( ConnectionCode.connection_status == ConnectionCode.CONNECTION_SUCCESS )
                 {
                     MainProcessCode.sub_state = 2;
                     MainProcessCode.wait_timer = 0;
                     // Resets the connection state so a later request does not see this result.
                     connectionCode.connectionNull();
                 }
-                else if( ConnectionCode.connection_status == ConnectionCode.CONNECTION_STEP.ERROR )
+                else if( ConnectionCode.connection_status == ConnectionCode.CONNECTION_ERROR )
                 {
                     MainProcessCode.sub_state = 3;
                     connectionCode.connectionNull();

@@ -6,6 +6,11 @@ using UnityEngine;
 [System.Serializable]
 public class SoundCode : MonoBehaviour {
 
+	/// <summary>
+	/// Sound effects by name, among the loaded slots 0 to 3.
+	/// </summary>
+	public enum SE { NORMAL_OPEN = 0, NORMAL_CLOSE = 1, CHECK_NG = 3 }
+
 	public AudioClip[] bgmClip = new AudioClip[8];
 	public AudioClip[] seClip = new AudioClip[24];
 
