@@ -28,6 +28,9 @@ public class GameTests {
 			PlayerPrefs.DeleteAll();
 			SoundCode.bgm_index = -1;
 		}
+		// As in a new process, the progress comes back only from what was saved.
+		Array.Clear(MainProcessCode.data_clear);
+		Array.Clear(MainProcessCode.data_hint);
 		Environment.SetEnvironmentVariable("WWW_ROOT", root ?? WwwRoot);
 		Console.SetOut(output);
 		Player.Build();
