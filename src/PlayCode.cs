@@ -261,7 +261,7 @@ public class PlayCode : MonoBehaviour {
 		input_word_max = j;
 
 		// 選択ボタン初期化
-		for (i = 0;i < input_word_max;i++) input_word_status[i] = WORD_UNUSE;
+		for (i = 0;i < WORD_INPUT_MAX;i++) input_word_status[i] = WORD_UNUSE;
 	}
 
 	/// <summary>
@@ -563,7 +563,7 @@ public class PlayCode : MonoBehaviour {
 			}
 			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_RESET)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
-				setShowToInputWord(show_word_last_index);
+				if (show_word_status[show_word_last_index] == WORD_USE) setShowToInputWord(show_word_last_index);
 				checkFix();
 			}
 			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_HINT1)) {

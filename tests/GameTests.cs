@@ -37,6 +37,15 @@ public class GameTests {
 		Player.Wait(1);
 	}
 
+	// A data server whose file is the made-up one with from replaced by to.
+	static string DataRoot(string from, string to) {
+		string root = Path.Combine(Path.GetTempPath(), "quiz-www-" + Guid.NewGuid());
+		string file = Path.Combine(root, "quiz-data.example/app_master/antiword.json");
+		Directory.CreateDirectory(Path.GetDirectoryName(file));
+		File.WriteAllText(file, File.ReadAllText(DataFile).Replace(from, to));
+		return root;
+	}
+
 	void PlayFirstStage() {
 		Launch();
 		Player.Tap(20000003);
@@ -152,10 +161,26 @@ public class GameTests {
 		Tap(INPUT.PLAYBASE_INPUT1);
 		Tap(INPUT.PLAYBASE_INPUT0);
 		Assert.Equal(PlayCode.WORD_UNUSE, PlayCode.show_word_status[2]);
+		Tap(INPUT.PLAYBASE_RESET);
+		Tap(INPUT.PLAYBASE_RESET);
+		Assert.Equal(PlayCode.WORD_USE, PlayCode.input_word_status[0]);
+		Tap(INPUT.PLAYBASE_INPUT1);
 		Tap(INPUT.PLAYBASE_SHOW0);
 		Assert.Equal(PlayCode.WORD_UNUSE, PlayCode.input_word_status[0]);
 		Tap(INPUT.PLAYBASE_INPUT2);
 		Assert.Equal(new[] { 2, 1 }, PlayCode.show_word_index.Take(2));
+
+		// A tile after an empty one can be placed, on a first play and on the next.
+		string root = DataRoot("\"W1\":\"K\"", "\"W1\":\"\"");
+		Launch(root: root);
+		Player.Tap(20000003);
+		Player.Tap(0);
+		Tap(INPUT.PLAYBASE_INPUT6);
+		Tap(INPUT.PLAYBASE_MENU);
+		Player.Tap(0);
+		Tap(INPUT.PLAYBASE_INPUT6);
+		Assert.Equal(DataCode.getData_W6(0), Slot(0));
+		Directory.Delete(root, true);
 	}
 
 	[Fact]
@@ -287,10 +312,8 @@ public class GameTests {
 	[InlineData("\"qa_use_max\":\"2\"", "\"qa_use_max\":2")]
 	[InlineData("\"dialog_review_shows\":\"2,5,10,20,30,40,50,60,70,80\"", "\"dialog_review_shows\":\"2,5,10\"")]
 	public void ABrokenDataFileEndsInTheRetryPopup(string from, string to) {
-		string root = Path.Combine(Path.GetTempPath(), "quiz-www-" + Guid.NewGuid());
+		string root = DataRoot(from, to);
 		string file = Path.Combine(root, "quiz-data.example/app_master/antiword.json");
-		Directory.CreateDirectory(Path.GetDirectoryName(file));
-		File.WriteAllText(file, File.ReadAllText(DataFile).Replace(from, to));
 		Launch(root: root);
 		Assert.Equal(3, MainProcessCode.sub_state);
 		Assert.True(Find<Animation>("prefabResourceBase(Clone)/popupError/anim").IsPlaying("popup_in"));
