@@ -19,7 +19,8 @@ public class GameTests {
 	const string SUCCESS = "prefabSuccessBase(Clone)/";
 	const string REVIEW_TEXT = "prefabReviewBase(Clone)/anim/base/Canvas/Text";
 	static readonly string WwwRoot = Path.GetFullPath(Path.Combine(AppContext.BaseDirectory, "../../../../stubs/www"));
-	static readonly string DataFile = Path.Combine(WwwRoot, "quiz-data.example/app_master/antiword.json");
+	const string DATA_PATH = "quiz-data.example/app_master/antiword.json";
+	static readonly string DataFile = Path.Combine(WwwRoot, DATA_PATH);
 	readonly StringWriter output = new StringWriter();
 
 	// A launch, the first one unless firstRun is false; the data loads and the title shows.
@@ -40,7 +41,7 @@ public class GameTests {
 	// A data server whose file is the made-up one with from replaced by to.
 	static string DataRoot(string from, string to) {
 		string root = Path.Combine(Path.GetTempPath(), "quiz-www-" + Guid.NewGuid());
-		string file = Path.Combine(root, "quiz-data.example/app_master/antiword.json");
+		string file = Path.Combine(root, DATA_PATH);
 		Directory.CreateDirectory(Path.GetDirectoryName(file));
 		File.WriteAllText(file, File.ReadAllText(DataFile).Replace(from, to));
 		return root;
@@ -313,7 +314,7 @@ public class GameTests {
 	[InlineData("\"dialog_review_shows\":\"2,5,10,20,30,40,50,60,70,80\"", "\"dialog_review_shows\":\"2,5,10\"")]
 	public void ABrokenDataFileEndsInTheRetryPopup(string from, string to) {
 		string root = DataRoot(from, to);
-		string file = Path.Combine(root, "quiz-data.example/app_master/antiword.json");
+		string file = Path.Combine(root, DATA_PATH);
 		Launch(root: root);
 		Assert.Equal(3, MainProcessCode.sub_state);
 		Assert.True(Find<Animation>("prefabResourceBase(Clone)/popupError/anim").IsPlaying("popup_in"));
