@@ -19,7 +19,6 @@ public class IntroCode : MonoBehaviour {
 
 
 	public void init() {
-		var w = true;
 		var i = 0;
 
 
@@ -42,7 +41,7 @@ public class IntroCode : MonoBehaviour {
 
 		// The review prompt appears only when the shared show_review flag is true, so it runs once
 		// per entry to the title screen.
-		if (MainProcessCode.show_review == w) {
+		if (MainProcessCode.show_review) {
 			mainProcessCode.showReview(true);
 		}
 
@@ -76,12 +75,11 @@ public class IntroCode : MonoBehaviour {
 
 
 	public void process() {
-		var w = true;
 		var i = 0;
 
 
 		// A
-		if (w == mainProcessCode.checkInput(20000003)) {
+		if (mainProcessCode.checkInput(20000003)) {
 			SoundCode.playSE(0, true);
 
 
@@ -91,14 +89,14 @@ public class IntroCode : MonoBehaviour {
 
 
 		// 説明
-		if (w == mainProcessCode.checkInput(20000000)) {
+		if (mainProcessCode.checkInput(20000000)) {
 			SoundCode.playSE(0, true);
 			mainProcessCode.reviewCall();
 		}
 
 
 		// 消音
-		if (w == mainProcessCode.checkInput(20000001)) {
+		if (mainProcessCode.checkInput(20000001)) {
 			MainProcessCode.data_volume = 0.0f;
 			SoundCode.setBGMVolume(MainProcessCode.data_volume);
 			SoundCode.setSEVolume(MainProcessCode.data_volume);
@@ -113,7 +111,7 @@ public class IntroCode : MonoBehaviour {
 
 
 		// 消音解除
-		if (w == mainProcessCode.checkInput(20000002)) {
+		if (mainProcessCode.checkInput(20000002)) {
 			MainProcessCode.data_volume = 1.0f;
 			SoundCode.setBGMVolume(MainProcessCode.data_volume);
 			SoundCode.setSEVolume(MainProcessCode.data_volume);

@@ -69,7 +69,6 @@ public partial class MenuCode : MonoBehaviour {
 
 
 	public void process() {
-		var w = true;
 		var i = 0;
 
 
@@ -77,7 +76,7 @@ public partial class MenuCode : MonoBehaviour {
 
 
 		// 戻る
-		if (w == mainProcessCode.checkInput(20000004)) {
+		if (mainProcessCode.checkInput(20000004)) {
 			SoundCode.playSE(0, true);
 
 

@@ -381,24 +381,23 @@ public class PlayCode : MonoBehaviour {
 		string s = string.Empty;
 		int res;
 
-		bool r = true;
 
 		// PopupConfig
 		if (popupConfig){
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_CLOSE)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_CLOSE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupConfig = false;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation))), "popup_out");
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_REVIEW)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_REVIEW)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				mainProcessCode.reviewCall();
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SHARE)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SHARE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				mainProcessCode.shareCall((int)DataCode.TEXT_SOURCE.PLAY1, MainProcessCode.stage_selected);
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SOUND1)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SOUND1)) {
 				MainProcessCode.data_volume = 0f;
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
 				SoundCode.setSEVolume(MainProcessCode.data_volume);
@@ -406,7 +405,7 @@ public class PlayCode : MonoBehaviour {
 				setStatusPopupConfig();
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SOUND2)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_SOUND2)) {
 				MainProcessCode.data_volume = 1f;
 				SoundCode.setBGMVolume(MainProcessCode.data_volume);
 				SoundCode.setSEVolume(MainProcessCode.data_volume);
@@ -415,14 +414,14 @@ public class PlayCode : MonoBehaviour {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 			}
 		}else if (popupHintCheck){
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP2_CLOSE)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP2_CLOSE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupHintCheck = false;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupHintCheck/anim").GetComponent(typeof(Animation))), "popup_out");
 			}
 			// NEXT closes the check popup first. The chosen hint path then opens the survey, or
 			// reviews or shares and shows the hint at once.
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP2_NEXT)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP2_NEXT)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupHintCheck = false;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupHintCheck/anim").GetComponent(typeof(Animation))), "popup_out");
@@ -444,13 +443,13 @@ public class PlayCode : MonoBehaviour {
 				}
 			}
 		}else if (popupHint1){
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP3_CLOSE)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP3_CLOSE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupHint1 = false;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupHint1/anim").GetComponent(typeof(Animation))), "popup_out");
 			}
 		}else if (popupHint2){
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP3_CLOSE)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP3_CLOSE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupHint2 = false;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupHint2/anim").GetComponent(typeof(Animation))), "popup_out");
@@ -458,7 +457,7 @@ public class PlayCode : MonoBehaviour {
 		}else if (popupQA){
 			// YES and NO differ only in the recorded answer. Both count the question, then swap to
 			// the follow-up popup with the short animations.
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQA_BUTTON_YES)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQA_BUTTON_YES)) {
 				SoundCode.playSE((int)SoundCode.SE.CHECK_NG, true);
 				qa_count++;
 				qa_select = (int)DataCode.QA_ANSWER.YES;
@@ -474,7 +473,7 @@ public class PlayCode : MonoBehaviour {
 				mainProcessCode.initRectangle();
 				mainProcessCode.showRectangle((int)MainProcessCode.GET_POINT_TYPE.PLAYBASE_QA, DataCode.TRAP_TIME1, (int)MainProcessCode.COUNT_POINT_TYPE.ONE);
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQA_BUTTON_NO)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQA_BUTTON_NO)) {
 				SoundCode.playSE((int)SoundCode.SE.CHECK_NG, true);
 				qa_count++;
 				qa_select = (int)DataCode.QA_ANSWER.NO;
@@ -493,8 +492,8 @@ public class PlayCode : MonoBehaviour {
 		}else if (popupQANext){
 			// NEXT and END share one handler. qa_count alone decides whether the hint opens or
 			// another question follows.
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQANEXT_BUTTON_NEXT)
-			|| r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQANEXT_BUTTON_END)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQANEXT_BUTTON_NEXT)
+			|| mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUPQANEXT_BUTTON_END)) {
 				if (qa_count >= DataCode.QA_USE_MAX) {
 					popupQANext = false;
 					mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupQANext/anim").GetComponent(typeof(Animation))), "popup_out");
@@ -516,40 +515,40 @@ public class PlayCode : MonoBehaviour {
 			// If several tiles register in one frame, the highest index wins. A tile already in
 			// use is ignored.
 			res = -1;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT0)) res = 0;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT1)) res = 1;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT2)) res = 2;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT3)) res = 3;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT4)) res = 4;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT5)) res = 5;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT6)) res = 6;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT7)) res = 7;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT8)) res = 8;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT9)) res = 9;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT10)) res = 10;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT11)) res = 11;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT12)) res = 12;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT13)) res = 13;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT0)) res = 0;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT1)) res = 1;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT2)) res = 2;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT3)) res = 3;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT4)) res = 4;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT5)) res = 5;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT6)) res = 6;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT7)) res = 7;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT8)) res = 8;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT9)) res = 9;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT10)) res = 10;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT11)) res = 11;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT12)) res = 12;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_INPUT13)) res = 13;
 			if ((res != -1) && (input_word_status[res] == WORD_UNUSE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 				setInputToShowWord(res);
 				checkFix();
 			}
 			res = -1;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW0)) res = 0;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW1)) res = 1;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW2)) res = 2;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW3)) res = 3;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW4)) res = 4;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW5)) res = 5;
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW6)) res = 6;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW0)) res = 0;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW1)) res = 1;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW2)) res = 2;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW3)) res = 3;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW4)) res = 4;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW5)) res = 5;
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_SHOW6)) res = 6;
 			// Only a filled slot can be emptied.
 			if ((res != -1) && (show_word_status[res] == WORD_USE)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 				setShowToInputWord(res);
 				checkFix();
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_FIX_WORD)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_FIX_WORD)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				// Once ignore_count drops to 0 or below, judging the answer waits IGNORE_TIMER.
 				// Above 0, it is judged on the next Invoke. The method name string must match
@@ -561,17 +560,17 @@ public class PlayCode : MonoBehaviour {
 					Invoke("invoke_CHECK_ANSWER", 0.0f);
 				}
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_RESET)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_RESET)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				if (show_word_status[show_word_last_index] == WORD_USE) setShowToInputWord(show_word_last_index);
 				checkFix();
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_HINT1)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_HINT1)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				popupHint1 = true;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupHint1/anim").GetComponent(typeof(Animation))), "popup_in");
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_HINT0)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_HINT0)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				// A stage whose hint is already unlocked opens it directly. Otherwise the first
 				// REVIEW_HINT_COUNT uses are free and saved. After that, the player is sent to the
@@ -598,13 +597,13 @@ public class PlayCode : MonoBehaviour {
 					}
 				}
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_CONFIG)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_CONFIG)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				setStatusPopupConfig();
 				popupConfig = true;
 				mainProcessCode.setAnimation(((Animation)objectPlayBase.transform.FindChild("popupConfig/anim").GetComponent(typeof(Animation))), "popup_in");
 			}
-			if (r == mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_MENU)) {
+			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_MENU)) {
 				SoundCode.playSE((int)SoundCode.SE.NORMAL_CLOSE, true);
 				mainProcessCode.setChangeState((int)MainProcessCode.MAIN_STATE.ENDING_INIT, (int)MainProcessCode.ENDING_SUB_STATE.ONLY_ONE);
 			}
@@ -627,9 +626,8 @@ public class PlayCode : MonoBehaviour {
 	/// to the trap state.
 	/// </summary>
 	public void invoke_CHECK_ANSWER() {
-		bool r = true;
 
-		if (r == checkAnswer()) {
+		if (checkAnswer()) {
 			mainProcessCode.setChangeState((int)MainProcessCode.MAIN_STATE.CLEAR_INIT, (int)MainProcessCode.COMMON_SUB_STATE.NEW);
 		}else{
 			mainProcessCode.setChangeState((int)MainProcessCode.MAIN_STATE.TRAP_INIT, (int)MainProcessCode.COMMON_SUB_STATE.NEW);

@@ -50,7 +50,6 @@ public class ResourceCode : MonoBehaviour
 
     public virtual void process()
     {
-        bool ok = true;
         int i = 0;
         int j = 0;
         bool b = false;
@@ -134,7 +133,7 @@ public class ResourceCode : MonoBehaviour
 
             case 3:
                 // A retry goes back to sub_state 0, which sends a new request and hides the popup.
-                if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
+                if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
                 {
                     SoundCode.playSE(0,true);
                     MainProcessCode.sub_state = 0;

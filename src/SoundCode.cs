@@ -97,10 +97,9 @@ public class SoundCode : MonoBehaviour {
 	/// </summary>
 	public static void playSE( int num , bool count_use )
 	{
-		bool b_flag = true;
 		AudioSource audio_source;
 
-		if( count_use == b_flag )
+		if( count_use )
 		{
 			if( se_count == 0 )
 				audio_source = (AudioSource)objectSoundSE0.GetComponent("AudioSource");

@@ -70,14 +70,13 @@ public class SuccessCode : MonoBehaviour
 
     public virtual void process() 
     {
-        bool ok = true;
         int i = 0;
         int j = 0;
 
         if( popupShow )
         {
-            if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_H  ) || 
-                ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_I  )  )
+            if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_H  ) || 
+                mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_I  )  )
             {
                 SoundCode.playSE(0,true);
                 // Reports the clear with a 1-based stage number; for example, stage_selected 0 is
@@ -120,19 +119,19 @@ public class SuccessCode : MonoBehaviour
         }
         else
         {
-            if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_B  )  )
+            if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_B  )  )
             {
                 SoundCode.playSE(0,true);
 
                 mainProcessCode.hideRectangle();
                 mainProcessCode.setChangeState( (int)MainProcessCode.MAIN_STATE.STAGE , (int)SCENE_STATE.MAIN );
             }
-            if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_C  )  )
+            if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_C  )  )
             {
                 SoundCode.playSE(0,true);
                 mainProcessCode.shareCall(2,MainProcessCode.stage_selected);
             }
-            if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_F  )  )
+            if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_F  )  )
             {
                 SoundCode.playSE(0,true);
                 // Moves to the next stage, wrapping from the last index, 49, back to 0.

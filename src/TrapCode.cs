@@ -43,10 +43,9 @@ public class TrapCode : MonoBehaviour
 
     public virtual void process() 
     {
-        bool ok = true;
 
         // The stage_selected that was played is kept, so the same stage starts again.
-        if( ok == mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
+        if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
         {
             SoundCode.playSE(0,true);
             mainProcessCode.setChangeState( (int)MainProcessCode.MAIN_STATE.PLAY_INIT , (int)SCENE_STATE.MAIN );
