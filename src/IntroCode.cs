@@ -19,9 +19,6 @@ public class IntroCode : MonoBehaviour {
 
 
 	public void init() {
-		var i = 0;
-
-
 		// Clears whatever screen was built before, so the title base is the only live screen
 		// object.
 		mainProcessCode.destroyAll();
@@ -75,9 +72,6 @@ public class IntroCode : MonoBehaviour {
 
 
 	public void process() {
-		var i = 0;
-
-
 		// A
 		if (mainProcessCode.checkInput(20000003)) {
 			SoundCode.playSE(0, true);

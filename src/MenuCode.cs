@@ -25,9 +25,6 @@ public partial class MenuCode : MonoBehaviour {
 
 
 	public void init() {
-		int i;
-
-
 		mainProcessCode.destroyAll();
 
 

@@ -75,8 +75,6 @@ public class PlayCode : MonoBehaviour {
 
 	// 表示
 	public void init () {
-		int i;
-
 		mainProcessCode.destroyAll();
 		MainProcessCode.main_state = (int)MainProcessCode.MAIN_STATE.PLAY_INIT;
 		MainProcessCode.sub_state = 0;
@@ -107,11 +105,6 @@ public class PlayCode : MonoBehaviour {
 	}
 
 	public void setStatus() {
-		int i;
-		int j;
-		float f;
-		string s = string.Empty;
-
 		((SpriteRenderer)objectPlayBase.transform.FindChild("anim/base/question_sprite").GetComponent(typeof(SpriteRenderer))).sprite = mainProcessCode.spriteQ[DataCode.getData_QUEST_IMG_ID(MainProcessCode.stage_selected)];
 
 		((UnityEngine.UI.Text)objectPlayBase.transform.FindChild("popupHint1/anim/base/Canvas/Text").GetComponent(typeof(UnityEngine.UI.Text))).text = DataCode.getData_HINT_MES(MainProcessCode.stage_selected);
@@ -375,10 +368,6 @@ public class PlayCode : MonoBehaviour {
 
 	// プレイ！
 	public void process () {
-		int i = 0;
-		int j = 0;
-
-		string s = string.Empty;
 		int res;
 
 

@@ -28,7 +28,6 @@ public class ResourceCode : MonoBehaviour
 
     public virtual void init() 
     {
-        int i = 0;
         // Clears any previous screen before this one claims main_state 1000 and builds its prefab.
         mainProcessCode.destroyAll();
 
@@ -51,8 +50,6 @@ public class ResourceCode : MonoBehaviour
     public virtual void process()
     {
         int i = 0;
-        int j = 0;
-        bool b = false;
 
         // sub_state 0 starts the request, 1 polls it, 2 applies the settings and leaves, and 3
         // waits on the error popup for a retry.

@@ -58,8 +58,6 @@ public class SoundCode : MonoBehaviour {
 		audioClipSe[1] = Instantiate(seClip[1]) as AudioClip;
 		audioClipSe[2] = Instantiate(seClip[2]) as AudioClip;
 		audioClipSe[3] = Instantiate(seClip[3]) as AudioClip;
-
-		return;
 	}
 
 	/// <summary>

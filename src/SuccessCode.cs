@@ -24,8 +24,6 @@ public class SuccessCode : MonoBehaviour
 
     public virtual void init() 
     {
-        int i = 0;
-
         mainProcessCode.destroyAll();
 
         MainProcessCode.main_state = 7000;
@@ -71,7 +69,6 @@ public class SuccessCode : MonoBehaviour
     public virtual void process() 
     {
         int i = 0;
-        int j = 0;
 
         if( popupShow )
         {
