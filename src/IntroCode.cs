@@ -74,17 +74,17 @@ public class IntroCode : MonoBehaviour {
 	public void process() {
 		// A
 		if (mainProcessCode.checkInput(20000003)) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 
 
 			// State 3000 is the menu, matching the value MenuCode.init sets.
-			mainProcessCode.setChangeState(3000, 0);
+			mainProcessCode.setChangeState((int)MainProcessCode.MAIN_STATE.STAGE, 0);
 		}
 
 
 		// 説明
 		if (mainProcessCode.checkInput(20000000)) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 			mainProcessCode.reviewCall();
 		}
 
@@ -100,7 +100,7 @@ public class IntroCode : MonoBehaviour {
 			mainProcessCode.saveData();
 			setStatus();
 			// Played after the volume change, so muting is silent and unmuting is heard.
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 		}
 
 
@@ -113,7 +113,7 @@ public class IntroCode : MonoBehaviour {
 
 			mainProcessCode.saveData();
 			setStatus();
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 		}
 	}
 }

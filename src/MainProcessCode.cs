@@ -108,7 +108,7 @@ public class MainProcessCode : MonoBehaviour {
 		switch (main_state) {
 		case 1000: resourceCode.process(); break;
 		case 2000: introCode.process(); break;
-		case 3000: menuCode.process(); break;
+		case (int)MAIN_STATE.STAGE: menuCode.process(); break;
 		case (int)MAIN_STATE.PLAY_INIT: playCode.process(); break;
 		case (int)MAIN_STATE.TRAP_INIT: trapCode.process(); break;
 		case (int)MAIN_STATE.CLEAR_INIT: successCode.process(); break;
@@ -124,7 +124,7 @@ public class MainProcessCode : MonoBehaviour {
 		switch (main) {
 		case 1000: resourceCode.init(); break;
 		case 2000: introCode.init(); break;
-		case 3000:
+		case (int)MAIN_STATE.STAGE:
 		case (int)MAIN_STATE.ENDING_INIT: menuCode.init(); break;
 		case (int)MAIN_STATE.PLAY_INIT: playCode.init(); break;
 		case (int)MAIN_STATE.TRAP_INIT: trapCode.init(); break;
@@ -207,13 +207,13 @@ public class MainProcessCode : MonoBehaviour {
 	// Review opens the store page, and the hint 2 that asked for it; later just closes the prompt.
 	void processReview() {
 		if (checkInput((int)INPUT_NEXT_CODE.INPUT_BUTTON_D)) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 			showReview(false);
 			reviewCall();
 			if (show_review_type == (int)SHOW_REVIEW_TYPE.VIEW) playCode.openHint2();
 		}
 		if (checkInput((int)INPUT_NEXT_CODE.INPUT_BUTTON_E)) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 			showReview(false);
 		}
 	}

@@ -28,7 +28,7 @@ public partial class MenuCode : MonoBehaviour {
 		mainProcessCode.destroyAll();
 
 
-		MainProcessCode.main_state = 3000;
+		MainProcessCode.main_state = (int)MainProcessCode.MAIN_STATE.STAGE;
 		MainProcessCode.sub_state = 0;
 		MainProcessCode.wait_timer = 0;
 
@@ -74,7 +74,7 @@ public partial class MenuCode : MonoBehaviour {
 
 		// 戻る
 		if (mainProcessCode.checkInput(20000004)) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 
 
 			// State 2000 returns to the title screen, matching IntroCode.init.
@@ -87,9 +87,9 @@ public partial class MenuCode : MonoBehaviour {
 		// -1 means no stage button was pressed this frame; any other value is the stage index
 		// stored for state 5000.
 		if (-1 != i) {
-			SoundCode.playSE(0, true);
+			SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN, true);
 			MainProcessCode.stage_selected = i;
-			mainProcessCode.setChangeState(5000, 0);
+			mainProcessCode.setChangeState((int)MainProcessCode.MAIN_STATE.PLAY_INIT, 0);
 		}
 	}
 }

@@ -132,7 +132,7 @@ public class ResourceCode : MonoBehaviour
                 // A retry goes back to sub_state 0, which sends a new request and hides the popup.
                 if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
                 {
-                    SoundCode.playSE(0,true);
+                    SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
                     MainProcessCode.sub_state = 0;
                     mainProcessCode.setAnimation( ((Animation)objectResourceBase.transform.FindChild("popupError/anim").GetComponent(typeof(Animation))) , "popup_out" );
                 }

@@ -26,7 +26,7 @@ public class SuccessCode : MonoBehaviour
     {
         mainProcessCode.destroyAll();
 
-        MainProcessCode.main_state = 7000;
+        MainProcessCode.main_state = (int)MainProcessCode.MAIN_STATE.CLEAR_INIT;
         MainProcessCode.sub_state = (int)SCENE_STATE.MAIN;
         MainProcessCode.wait_timer = 0;
 
@@ -75,7 +75,7 @@ public class SuccessCode : MonoBehaviour
             if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_H  ) || 
                 mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_I  )  )
             {
-                SoundCode.playSE(0,true);
+                SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
                 // Reports the clear with a 1-based stage number; for example, stage_selected 0 is
                 // reported as 1.
                 mainProcessCode.firebaseClear(MainProcessCode.stage_selected+1);
@@ -118,19 +118,19 @@ public class SuccessCode : MonoBehaviour
         {
             if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_B  )  )
             {
-                SoundCode.playSE(0,true);
+                SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
 
                 mainProcessCode.hideRectangle();
                 mainProcessCode.setChangeState( (int)MainProcessCode.MAIN_STATE.STAGE , (int)SCENE_STATE.MAIN );
             }
             if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_C  )  )
             {
-                SoundCode.playSE(0,true);
+                SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
                 mainProcessCode.shareCall(2,MainProcessCode.stage_selected);
             }
             if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_F  )  )
             {
-                SoundCode.playSE(0,true);
+                SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
                 // Moves to the next stage, wrapping from the last index, 49, back to 0.
                 MainProcessCode.stage_selected++;
                 if( MainProcessCode.stage_selected >= 50 )

@@ -47,7 +47,7 @@ public class TrapCode : MonoBehaviour
         // The stage_selected that was played is kept, so the same stage starts again.
         if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
         {
-            SoundCode.playSE(0,true);
+            SoundCode.playSE((int)SoundCode.SE.NORMAL_OPEN,true);
             mainProcessCode.setChangeState( (int)MainProcessCode.MAIN_STATE.PLAY_INIT , (int)SCENE_STATE.MAIN );
         }
     }
