@@ -14,7 +14,7 @@ public class IntroCode : MonoBehaviour {
 
 
 	public void Start() {
-		mainProcessCode = ((MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode)));
+		mainProcessCode = (MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode));
 	}
 
 

@@ -20,7 +20,7 @@ public partial class MenuCode : MonoBehaviour {
 
 
 	public void Start() {
-		mainProcessCode = ((MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode)));
+		mainProcessCode = (MainProcessCode)GameObject.Find("System/MainProcessCode").GetComponent(typeof(MainProcessCode));
 	}
 
 

@@ -154,7 +154,7 @@ public class PlayCode : MonoBehaviour {
 		
 		((TextMesh)objectPlayBase.transform.FindChild("popupQA/anim/base/text_count").GetComponent(typeof(TextMesh))).text = (qa_count + 1) + "/" + DataCode.QA_USE_MAX;
 
-		res = (int)Random.Range(0, 360);
+		res = Random.Range(0, 360);
 		ConnectionCode.setQA(res);
 		
 		((UnityEngine.UI.Text)objectPlayBase.transform.FindChild("popupQA/anim/base/Canvas/Text").GetComponent(typeof(UnityEngine.UI.Text))).text = DataCode.DATA_QA_MES;
@@ -228,7 +228,7 @@ public class PlayCode : MonoBehaviour {
 		objectPlayBase.transform.FindChild("anim/base/show_base").transform.localPosition = pos;
 
 		// questionボタンの配置
-		for (i = 0; i < (int)WORD_SHOW_MAX; ++i) {
+		for (i = 0; i < WORD_SHOW_MAX; ++i) {
 			objectPlayBase.transform.FindChild("anim/base/show_base/INPUT_BUTTON_SHOW_WORD" + i + "/text").GetComponent<TextMesh>().text = string.Empty;
 			if (i >= j) {
 				objectPlayBase.transform.FindChild("anim/base/show_base/INPUT_BUTTON_SHOW_WORD" + i).gameObject.SetActive(false);

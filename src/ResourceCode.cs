@@ -145,7 +145,7 @@ public class ResourceCode : MonoBehaviour
 
     public virtual void error_RESET_BUTTONS()
     {
-        ((Transform)objectResourceBase.transform.FindChild("popupError/anim/base/INPUT_BUTTON_RETRY" )).transform.localScale = Vector2.zero;
+        objectResourceBase.transform.FindChild("popupError/anim/base/INPUT_BUTTON_RETRY" ).localScale = Vector2.zero;
     }
 
     public virtual void error_INPUT_BUTTON_RETRY()

@@ -32,7 +32,7 @@ public class SuccessCode : MonoBehaviour
 
         objectSuccessBase = Instantiate( Resources.Load( "Prefabs/prefabSuccessBase" , typeof(GameObject ) ) ) as GameObject;
 
-        ((Transform)objectSuccessBase.transform.FindChild("popupShow")).gameObject.SetActive( true );
+        objectSuccessBase.transform.FindChild("popupShow").gameObject.SetActive( true );
         popupShow = false;
         // popupShow is true from here until the player dismisses the popup, and process() branches
         // on it.
@@ -46,7 +46,7 @@ public class SuccessCode : MonoBehaviour
 
         setStatus();
 
-        ((ParticleSystem)((Transform)objectSuccessBase.transform.FindChild("popupShow/anim/base/effect_for_ronpa")).GetComponent(typeof(ParticleSystem))).Play();
+        ((ParticleSystem)objectSuccessBase.transform.FindChild("popupShow/anim/base/effect_for_ronpa").GetComponent(typeof(ParticleSystem))).Play();
     }
 
     /// <summary>
@@ -55,8 +55,8 @@ public class SuccessCode : MonoBehaviour
     /// </summary>
     public virtual void setStatus()
     {
-        ((UnityEngine.UI.Text)((Transform)objectSuccessBase.transform.FindChild("anim/base/Canvas/Scroll View/Viewport/Content/Text")).GetComponent(typeof(UnityEngine.UI.Text))).text = DataCode.getData_ANS_MES( MainProcessCode.stage_selected );
-        ((SpriteRenderer)((Transform)objectSuccessBase.transform.FindChild("anim/base/answer_sprite")).GetComponent(typeof(SpriteRenderer))).sprite = mainProcessCode.spriteA[ DataCode.getData_ANS_IMG_ID( MainProcessCode.stage_selected) ];
+        ((UnityEngine.UI.Text)objectSuccessBase.transform.FindChild("anim/base/Canvas/Scroll View/Viewport/Content/Text").GetComponent(typeof(UnityEngine.UI.Text))).text = DataCode.getData_ANS_MES( MainProcessCode.stage_selected );
+        ((SpriteRenderer)objectSuccessBase.transform.FindChild("anim/base/answer_sprite").GetComponent(typeof(SpriteRenderer))).sprite = mainProcessCode.spriteA[ DataCode.getData_ANS_IMG_ID( MainProcessCode.stage_selected) ];
     }
 
     public virtual void destroy() 
