@@ -370,7 +370,6 @@ public class PlayCode : MonoBehaviour {
 	public void process () {
 		int res;
 
-
 		// PopupConfig
 		if (popupConfig){
 			if (mainProcessCode.checkInput((int)MainProcessCode.INPUT_REQUIRE.PLAYBASE_POPUP1_CLOSE)) {

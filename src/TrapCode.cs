@@ -43,7 +43,6 @@ public class TrapCode : MonoBehaviour
 
     public virtual void process() 
     {
-
         // The stage_selected that was played is kept, so the same stage starts again.
         if( mainProcessCode.checkInput( (int)MainProcessCode.INPUT_NEXT_CODE.INPUT_BUTTON_A  )  )
         {
